@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Fades a full-screen image between Black and Invicible; IsReady turns true once it reaches Black.
+/// </summary>
+public class ScreenDarker : MonoBehaviour
+{
+    [SerializeField] private Image imag;
+    [SerializeField] private Color Black;
+    [SerializeField] private Color Invicible;
+    private float speedChaanger = 5f;
+    public bool mode;
+    public bool IsReady;
+    void Start()
+    {
+        imag.color = Black;
+    }
+
+    void Update()
+    {
+        if (mode)
+        {
+            imag.color = Color.Lerp(imag.color, Black, speedChaanger*Time.deltaTime);
+            // Color equality is approximate in Unity, so the lerp counts as reached once it is
+            // close enough; IsReady is never reset here.
+            if(imag.color == Black)
+            {
+                IsReady = true;
+            }
+        }
+        else
+        {
+            imag.color = Color.Lerp(imag.color, Invicible, speedChaanger * Time.deltaTime);
+        }
+    }
+
+    public void ChangeMode(bool modeCh,float speedCHN = 5f)
+    {
+        mode = modeCh;
+        speedChaanger = speedCHN;
+    }
+}

@@ -1,0 +1,142 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.SceneManagement;
+using UnityEngine.Playables;
+
+/// <summary>
+/// Ending-screen sequencer: while choose is "d" it steps through materials/BaseChoose/Timing by id,
+/// then shows the yes/no markers and plays the chosen closing line.
+/// </summary>
+public class TeEndTVSKR : MonoBehaviour
+{
+    [SerializeField] bool TVStart;
+    [SerializeField] Material[] materials;
+    [SerializeField] TextMeshProUGUI Text;
+    [SerializeField] float[] Timing;
+    [SerializeField] string[] BaseChoose; 
+    [SerializeField] MeshRenderer TV;
+    [SerializeField] Transform YESTE, NOTR;
+    [SerializeField] GameObject YESend, NOend;
+    ScreenDarker ddada;
+    SpundManager _spundManager;
+    Vector3 RED;
+    Vector3 GREEN;
+    [SerializeField] int id = 0;
+    public float tim;
+    bool flll;
+    [SerializeField] string choose;
+    float ttm;
+    bool End;
+
+    void Start()
+    {
+        ddada = FindAnyObjectByType<ScreenDarker>();
+        _spundManager = FindAnyObjectByType<SpundManager>();
+        GREEN = YESTE.transform.position + Vector3.up * 2;
+        RED = NOTR.transform.position + Vector3.up * 2;
+        ttm = 3;
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // The countdown runs every frame, so tim is already negative before the first step; the
+        // flll latch resets it to Timing[id] before it is tested.
+        tim -= Time.deltaTime;
+        if (TVStart)
+        {
+            if(choose == "d")
+            {
+                TV.material = materials[id];
+                if (!flll)
+                {
+                    Text.text = BaseChoose[id];
+                    tim = Timing[id];
+                    flll = true;
+                }
+                if (tim < 0)
+                {
+                    // Nothing bounds id here; materials, BaseChoose and Timing must each hold an
+                    // entry for every id reached while choose stays "d".
+                    id += 1;
+                    flll = false;
+                }
+            }
+        }
+        // At id 2 both markers rise 2 units above their start, moving 2 units per second, so they
+        // arrive after about one second.
+        if(id == 2)
+        {
+            YESTE.position = Vector3.MoveTowards(YESTE.position, GREEN, 2 * Time.deltaTime);
+            NOTR.position = Vector3.MoveTowards(NOTR.position, RED, 2 * Time.deltaTime);
+        }
+        if (choose == "YES")
+        {
+            TV.material = materials[materials.Length - 1];
+            if (!flll)
+            {
+                Text.text = "Чудесно. Вы свободны";
+                tim = 6f;
+                flll = true;
+            }
+            if (tim < 0)
+            {
+                // The ending object appears only once the darkener reports IsReady, not as soon as
+                // the line's 6 seconds run out.
+                ddada.mode = true;
+                if (ddada.IsReady)
+                {
+                    YESend.SetActive(true);
+                    End = true;
+                }
+            }
+
+        }
+        else if (choose == "NO")
+        {
+            TV.material = materials[materials.Length - 1];
+            if (!flll)
+            {
+                Text.text = "Это просто формальность. Можете убираться с этой планеты";
+                tim = 6f;
+                flll = true;
+            }
+            if (tim < 0)
+            {
+                ddada.mode = true;
+                if (ddada.IsReady)
+                {
+                    NOend.SetActive(true);
+                    End = true;
+                }
+            }
+        }
+        if (End)
+        {
+            // ttm starts at 3, so any key is ignored for the first 3 seconds after the ending
+            // image appears.
+            if (Input.anyKey && ttm < 0)
+            {
+                SceneManager.LoadScene(0);
+            }
+            ttm -= Time.deltaTime;
+        }
+    }
+
+    public void GetChoose(string choos) 
+    { 
+        choose = choos;
+        // Clearing the latch lets the next frame set the closing line and its 6-second timer once.
+        flll =false;
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if(other.gameObject.layer == 6) 
+        {
+            TVStart = true;
+            _spundManager.ModeChn(false);
+        }
+    }
+}
