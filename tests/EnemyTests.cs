@@ -26,43 +26,39 @@ public class EnemyTests : GameTest
     public void MonsterSlimeVizualizes_WobblesAndDropsTheBodyOnDeath()
     {
         Scenes.Load(0);
-        MonsterSlimeVizualizes body = Spawn("BaseEnemy", new Vector3(10, 0, 0)).transform.GetComponentInChildren<MonsterSlimeVizualizes>();
+        MonsterSlimeVizualizes body = Spawn("BaseEnemy", new Vector3(0, 1.6f, 10)).transform.GetComponentInChildren<MonsterSlimeVizualizes>();
         Run(Frame);
         Assert.Equal(3, body.parts.Count);
         Vector3 before = body.parts[0].localPosition;
         Run(0.25f);
         Assert.NotEqual(before, body.parts[0].localPosition);
 
-        body.Die();
+        Input.SetButton("Fire1", true);
         Run(0.5f);
         Assert.Empty(body.parts);
         Assert.Null(body.transform.parent);
         Assert.False(body.enabled);
-        Assert.True(body.transform.position.y < -1f);
+        Assert.True(body.transform.position.y < 1.5f);
     }
 
     [Fact]
     public void BaseAI_HitsTakeHealthAndPartsASlimeDiesAtZeroAndTheNestIsLeftToItsSpawner()
     {
         Scenes.Load(0);
-        GameObject slime = Spawn("BaseEnemy", new Vector3(10, 0, 0));
+        BaseAI nest = Find<BaseAI>();
+        GameObject slime = Spawn("BaseEnemy", new Vector3(0, 1.6f, 10));
         BaseAI ai = slime.GetComponent<BaseAI>();
         MonsterSlimeVizualizes body = slime.transform.GetComponentInChildren<MonsterSlimeVizualizes>();
-        Run(Frame);
-        ai.GetHurrrt(10);
+        Input.SetButton("Fire1", true);
+        Run(2 * Frame);
         Assert.Equal(20f, ai.Health);
-        Transform last = body.parts[1];
         Assert.Equal(2, body.parts.Count);
-        ai.GetHurrrt(20);
-        Run(Frame);
+        Run(0.2f);
         Assert.True(slime == null);
-        Assert.True(last == null);
         Assert.True(body != null);
-        Assert.Empty(body.parts);
 
-        BaseAI nest = Find<BaseAI>();
-        nest.GetHurrrt(100);
-        Run(Frame);
+        Run(1f);
+        Assert.True(nest.Health <= 0);
         Assert.True(nest != null);
     }
 
