@@ -22,6 +22,7 @@ public static class Program
     {
         print = output;
         asked.Clear();
+        frames = 0;
         Random.InitState(1);
         Scenes.Load(scene = 0);
         Run(7f);
