@@ -132,7 +132,7 @@ public static class Scenes
         yesEnd.SetActive(false);
         noEnd.SetActive(false);
         Add<TeEndTVSKR>(tv, "materials", new[] { new Material(), new Material(), new Material(), new Material() }, "Text", Text("TVText"),
-            "Timing", new[] { 2f, 2f, 60f }, "BaseChoose", new[] { "Испытание окончено.", "Осталась формальность.", "Вы согласны?" },
+            "Timing", new[] { 2f, 2f, 2f }, "BaseChoose", new[] { "Испытание окончено.", "Осталась формальность.", "Вы согласны?" },
             "TV", Add<MeshRenderer>(tv), "YESTE", Make("YesMarker", new Vector3(-3, 0, 14)).transform,
             "NOTR", Make("NoMarker", new Vector3(3, 0, 14)).transform, "YESend", yesEnd, "NOend", noEnd, "choose", "d");
         foreach (var (answer, x) in new[] { ("YES", -3f), ("NO", 3f) })

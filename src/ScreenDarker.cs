@@ -23,7 +23,7 @@ public class ScreenDarker : MonoBehaviour
         {
             imag.color = Color.Lerp(imag.color, Black, speedChaanger*Time.deltaTime);
             // Color equality is approximate in Unity, so the lerp counts as reached once it is
-            // close enough; IsReady is never reset here.
+            // close enough.
             if(imag.color == Black)
             {
                 IsReady = true;
@@ -31,6 +31,7 @@ public class ScreenDarker : MonoBehaviour
         }
         else
         {
+            IsReady = false;
             imag.color = Color.Lerp(imag.color, Invicible, speedChaanger * Time.deltaTime);
         }
     }

@@ -55,10 +55,9 @@ public class TeEndTVSKR : MonoBehaviour
                     tim = Timing[id];
                     flll = true;
                 }
-                if (tim < 0)
+                // The last line stays until a choice is made.
+                if (tim < 0 && id < Timing.Length - 1)
                 {
-                    // Nothing bounds id here; materials, BaseChoose and Timing must each hold an
-                    // entry for every id reached while choose stays "d".
                     id += 1;
                     flll = false;
                 }

@@ -159,7 +159,7 @@ public class Weapon : MonoBehaviour
     {
         reloading = true;
 
-        if (audioSrc)
+        if (reloadSound)
         {
             reloadSound.Play();
         }

@@ -20,7 +20,7 @@ public class cameraRout : MonoBehaviour
     [SerializeField] private float SmoothShacke;
     private Vector3 shakeOffset;
     /// <summary>
-    /// Never assigned, so shakes centre on and end at the local origin.
+    /// The target's local position at Start: shakes centre on and end at it.
     /// </summary>
     private Vector3 initialPosition;
     private bool isShaking ;
@@ -29,18 +29,18 @@ public class cameraRout : MonoBehaviour
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     void Start()
     {
+        initialPosition = targetTransform.localPosition;
     }
 
     // Update is called once per frame
     void Update()
     {
-        // Both vertical branches shake identically; the joystick is tested on its Horizontal axis
-        // here too.
-        if (Input.GetAxis("Vertical") > 0.4f || _joy.Horizontal > 0.4f)
+        // Both vertical branches shake identically.
+        if (Input.GetAxis("Vertical") > 0.4f || _joy.Vertical > 0.4f)
         {
             Shake(shakePower, shakeDuration);
         }
-        else if (Input.GetAxis("Vertical") < -0.4f || _joy.Horizontal < -0.4f)
+        else if (Input.GetAxis("Vertical") < -0.4f || _joy.Vertical < -0.4f)
         {
             Shake(shakePower, shakeDuration);
         }

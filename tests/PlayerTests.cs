@@ -59,6 +59,13 @@ public class PlayerTests : GameTest
         Assert.Equal(0, Get<int>(weapon, "currentAmmo"));
         Run(1.1f);
         Assert.InRange(Get<int>(weapon, "currentAmmo"), 20, 29);
+
+        Input.SetButton("Fire1", false);
+        Engine.Set(weapon, "reloadSound", null);
+        Input.SetKey(KeyCode.R, false);
+        Input.SetKey(KeyCode.R, true);
+        Run(1.6f);
+        Assert.Equal(30, Get<int>(weapon, "currentAmmo"));
     }
 
     [Fact]
@@ -138,14 +145,15 @@ public class PlayerTests : GameTest
         Scenes.Load(0);
         PlayerMove move = Find<PlayerMove>();
         Transform shaken = Get<Transform>(Find<cameraRout>(), "targetTransform");
+        Vector3 rest = shaken.localPosition = new Vector3(0, 0.2f, 0);
         Run(0.5f);
-        Assert.Equal(Vector3.zero, shaken.localPosition);
-        Find<Joystick>().Horizontal = 0.5f;
+        Assert.Equal(rest, shaken.localPosition);
+        Find<Joystick>().Vertical = 0.5f;
         Run(0.2f);
-        Assert.NotEqual(Vector3.zero, shaken.localPosition);
-        Find<Joystick>().Horizontal = 0f;
+        Assert.NotEqual(rest, shaken.localPosition);
+        Find<Joystick>().Vertical = 0f;
         Run(1f);
-        Assert.Equal(Vector3.zero, shaken.localPosition);
+        Assert.Equal(rest, shaken.localPosition);
 
         Hold("Horizontal", 1f, 1f);
         Assert.InRange(move._ZRTotate, -5f, -4.9f);

@@ -78,7 +78,7 @@ public class SceneTests : GameTest
         Assert.False(Get<bool>(Find<SpundManager>(), "modee"));
         Run(2f);
         Assert.Equal("Осталась формальность.", text.text);
-        Run(3.5f);
+        Run(5.5f);
         Assert.Equal("Вы согласны?", text.text);
         Assert.Equal(2f, Get<Transform>(tv, "YESTE").position.y, 3);
 
