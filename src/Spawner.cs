@@ -18,13 +18,13 @@ public class Spawner : MonoBehaviour
     [SerializeField] private TextMeshProUGUI HealtTXT;
     [SerializeField] private GameObject WaitDestroy;
     private BaseAI AI;
-    private float tmtemp;
+    private float waveTimer;
     private bool StartSpawn;
     int mode;
     private void Start()
     {
         AI = GetComponent<BaseAI>();
-        tmtemp = createTimer;
+        waveTimer = createTimer;
         // mode 0 spawns only base enemies, 1 only flyers, 2 one of each per count; with both
         // prefabs missing mode stays 0, and spawning would then use a missing prefab.
         if (BaseEnemy == null && FlyEnemy != null)
@@ -60,7 +60,7 @@ public class Spawner : MonoBehaviour
         {
             // Pushes the next wave so far out that no more waves spawn while the scene change
             // happens.
-            tmtemp = 100000000;
+            waveTimer = 100000000;
             createTimer = 9999999;
             if (SceneOpen != -1)
             {
@@ -74,27 +74,27 @@ public class Spawner : MonoBehaviour
             StartSpawn = true;
         }
 
-        tmtemp-= Time.deltaTime;
-        if (tmtemp < 0 && StartSpawn)
+        waveTimer-= Time.deltaTime;
+        if (waveTimer < 0 && StartSpawn)
         {
             // The int cast truncates and Random.Range on floats may return the max, so (1, 4)
             // gives 1 to 4 spawns per wave.
-            int cretew = (int)Random.Range(CreateBarer.x,CreateBarer.y);
-            for (int i = 0; i < cretew; i++)
+            int spawnCount = (int)Random.Range(CreateBarer.x,CreateBarer.y);
+            for (int i = 0; i < spawnCount; i++)
             {
                 if (mode == 0)
                 {
-                    GameObject obs = Instantiate(BaseEnemy, CreatePosBase.position, Quaternion.identity);
+                    Instantiate(BaseEnemy, CreatePosBase.position, Quaternion.identity);
                 } else if (mode == 1)
                 {
-                    GameObject obs = Instantiate(FlyEnemy, CreatePosFly.position, Quaternion.identity);
+                    Instantiate(FlyEnemy, CreatePosFly.position, Quaternion.identity);
                 } else if (mode == 2)
                 {
-                    GameObject obs = Instantiate(BaseEnemy, CreatePosBase.position, Quaternion.identity);
-                    GameObject obss = Instantiate(FlyEnemy, CreatePosFly.position, Quaternion.identity);
+                    Instantiate(BaseEnemy, CreatePosBase.position, Quaternion.identity);
+                    Instantiate(FlyEnemy, CreatePosFly.position, Quaternion.identity);
                 }
             }
-            tmtemp = createTimer;
+            waveTimer = createTimer;
         }
     }
 }
