@@ -28,7 +28,7 @@ public class Weapon : MonoBehaviour
     [SerializeField] private Color PlusAmmoCol;
     [SerializeField] private Color GoToPlusAmmoColor;
     [SerializeField] private float speedToInvicible;
-    Vector3 Targ;
+    Vector3 restPosition;
     private int combo;
     private int comboBySto;
     private float comboZeroTime;
@@ -45,14 +45,14 @@ public class Weapon : MonoBehaviour
         currentAmmo = maxAmmo;
         comboZeroTime = ComboToZeroTimer;
 
-        Targ = transform.localPosition;
+        restPosition = transform.localPosition;
     }
 
     void Update()
     {
         // A factor of 3 is above 1 and clamps, so the weapon snaps back to rest the next frame
         // after recoil.
-        transform.localPosition = Vector3.Lerp(transform.localPosition,Targ, 3f);
+        transform.localPosition = Vector3.Lerp(transform.localPosition,restPosition, 3f);
         if(combo > 0 && !ComboTXT.gameObject.activeSelf)
         {
             ComboTXT.gameObject.SetActive(true);
@@ -151,7 +151,7 @@ public class Weapon : MonoBehaviour
         {
             // The trail is parented to the weapon and its TrailMove moves it from the hit point
             // toward the weapon.
-            GameObject trailInstance = Instantiate(trailHitPrefab, target, Quaternion.identity, transform);
+            Instantiate(trailHitPrefab, target, Quaternion.identity, transform);
         }
     }
 
