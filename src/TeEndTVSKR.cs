@@ -17,24 +17,24 @@ public class TeEndTVSKR : MonoBehaviour
     [SerializeField] MeshRenderer TV;
     [SerializeField] Transform YESTE, NOTR;
     [SerializeField] GameObject YESend, NOend;
-    ScreenDarker ddada;
+    ScreenDarker darker;
     SpundManager _spundManager;
     Vector3 RED;
     Vector3 GREEN;
     [SerializeField] int id = 0;
     public float tim;
-    bool flll;
+    bool lineShown;
     [SerializeField] string choose;
-    float ttm;
+    float endKeyDelay;
     bool End;
 
     void Start()
     {
-        ddada = FindAnyObjectByType<ScreenDarker>();
+        darker = FindAnyObjectByType<ScreenDarker>();
         _spundManager = FindAnyObjectByType<SpundManager>();
         GREEN = YESTE.transform.position + Vector3.up * 2;
         RED = NOTR.transform.position + Vector3.up * 2;
-        ttm = 3;
+        endKeyDelay = 3;
         
     }
 
@@ -42,24 +42,24 @@ public class TeEndTVSKR : MonoBehaviour
     void Update()
     {
         // The countdown runs every frame, so tim is already negative before the first step; the
-        // flll latch resets it to Timing[id] before it is tested.
+        // lineShown latch resets it to Timing[id] before it is tested.
         tim -= Time.deltaTime;
         if (TVStart)
         {
             if(choose == "d")
             {
                 TV.material = materials[id];
-                if (!flll)
+                if (!lineShown)
                 {
                     Text.text = BaseChoose[id];
                     tim = Timing[id];
-                    flll = true;
+                    lineShown = true;
                 }
                 // The last line stays until a choice is made.
                 if (tim < 0 && id < Timing.Length - 1)
                 {
                     id += 1;
-                    flll = false;
+                    lineShown = false;
                 }
             }
         }
@@ -73,18 +73,18 @@ public class TeEndTVSKR : MonoBehaviour
         if (choose == "YES")
         {
             TV.material = materials[materials.Length - 1];
-            if (!flll)
+            if (!lineShown)
             {
                 Text.text = "Чудесно. Вы свободны";
                 tim = 6f;
-                flll = true;
+                lineShown = true;
             }
             if (tim < 0)
             {
                 // The ending object appears only once the darkener reports IsReady, not as soon as
                 // the line's 6 seconds run out.
-                ddada.mode = true;
-                if (ddada.IsReady)
+                darker.mode = true;
+                if (darker.IsReady)
                 {
                     YESend.SetActive(true);
                     End = true;
@@ -95,16 +95,16 @@ public class TeEndTVSKR : MonoBehaviour
         else if (choose == "NO")
         {
             TV.material = materials[materials.Length - 1];
-            if (!flll)
+            if (!lineShown)
             {
                 Text.text = "Это просто формальность. Можете убираться с этой планеты";
                 tim = 6f;
-                flll = true;
+                lineShown = true;
             }
             if (tim < 0)
             {
-                ddada.mode = true;
-                if (ddada.IsReady)
+                darker.mode = true;
+                if (darker.IsReady)
                 {
                     NOend.SetActive(true);
                     End = true;
@@ -113,21 +113,21 @@ public class TeEndTVSKR : MonoBehaviour
         }
         if (End)
         {
-            // ttm starts at 3, so any key is ignored for the first 3 seconds after the ending
-            // image appears.
-            if (Input.anyKey && ttm < 0)
+            // endKeyDelay starts at 3, so any key is ignored for the first 3 seconds after the
+            // ending image appears.
+            if (Input.anyKey && endKeyDelay < 0)
             {
                 SceneManager.LoadScene(0);
             }
-            ttm -= Time.deltaTime;
+            endKeyDelay -= Time.deltaTime;
         }
     }
 
-    public void GetChoose(string choos) 
+    public void GetChoose(string answer) 
     { 
-        choose = choos;
+        choose = answer;
         // Clearing the latch lets the next frame set the closing line and its 6-second timer once.
-        flll =false;
+        lineShown =false;
     }
 
     void OnTriggerEnter(Collider other)
