@@ -9,8 +9,8 @@ public class SpundManager : MonoBehaviour
     [SerializeField] private AudioSource FonMus;
     [SerializeField] private AudioSource BaseMus;
     [SerializeField] private GameObject obj;
-    private bool modee ;
-    private bool fl;
+    private bool mode ;
+    private bool switchedOnDestroy;
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     void Start()
     {
@@ -20,20 +20,20 @@ public class SpundManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // fl makes the destroyed-object switch happen only once, so a later ModeChn(false) is not
-        // overridden.
-        if(obj == null &&!fl)
+        // switchedOnDestroy makes the destroyed-object switch happen only once, so a later
+        // ModeChn(false) is not overridden.
+        if(obj == null &&!switchedOnDestroy)
         {
-            modee = true;
-            fl = true;
+            mode = true;
+            switchedOnDestroy = true;
         }
-        if (modee)
+        if (mode)
         {
             // Volume moves 1 per second, so a full crossfade takes one second.
             BaseMus.volume = Mathf.MoveTowards(BaseMus.volume, 1, 1f * Time.deltaTime);
             FonMus.volume = Mathf.MoveTowards(FonMus.volume, 0, 1f * Time.deltaTime);
         }
-        if (!modee)
+        if (!mode)
         {
             BaseMus.volume = Mathf.MoveTowards(BaseMus.volume, 0, 1f * Time.deltaTime);
             FonMus.volume = Mathf.MoveTowards(FonMus.volume, 1, 1f * Time.deltaTime);
@@ -41,6 +41,6 @@ public class SpundManager : MonoBehaviour
     }
     public void ModeChn(bool mod)
     {
-        modee = mod;
+        mode = mod;
     }
 }

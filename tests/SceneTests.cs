@@ -75,7 +75,7 @@ public class SceneTests : GameTest
         Hold("Vertical", 1f, 1.5f);
         Assert.Equal("Испытание окончено.", text.text);
         Assert.Same(materials[0], Get<MeshRenderer>(tv, "TV").material);
-        Assert.False(Get<bool>(Find<SpundManager>(), "modee"));
+        Assert.False(Get<bool>(Find<SpundManager>(), "mode"));
         Run(2f);
         Assert.Equal("Осталась формальность.", text.text);
         Run(5.5f);
