@@ -14,17 +14,17 @@ public class PlayerManager : MonoBehaviour
     [SerializeField] private float speedInvic;
     [SerializeField] private Color ResScr;
     [SerializeField] private Color InvicScr;
-    private AudioSource GetHurrt;
+    private AudioSource hurtSound;
     private ScreenDarker Darker;
-    float hpDIE;
+    float deathSpeed;
     private void Start()
     {
         PlayerMV = GetComponent<PlayerMove>();
-        GetHurrt = GetComponent<AudioSource>();
+        hurtSound = GetComponent<AudioSource>();
         Darker = FindAnyObjectByType<ScreenDarker>();
         // The death threshold is 40% of the starting walk speed; 0.8^5 is about 0.33, so the fifth
         // health loss crosses it.
-        hpDIE = PlayerMV.moveSpeed * 0.4f;
+        deathSpeed = PlayerMV.moveSpeed * 0.4f;
     }
 
     private void Update()
@@ -36,7 +36,7 @@ public class PlayerManager : MonoBehaviour
             PlayerMV.runSpeed*= 0.8f;
             Health = 100;
         }
-        if(hpDIE > PlayerMV.moveSpeed)
+        if(deathSpeed > PlayerMV.moveSpeed)
         {
             // Called every frame once below the threshold; the scene loads only after the darkener
             // reports the screen fully black.
@@ -48,10 +48,10 @@ public class PlayerManager : MonoBehaviour
         }
     }
 
-    public void GetHurt(float Damg)
+    public void GetHurt(float damage)
     {
-        Health-= Damg;
+        Health-= damage;
         Redder.color = ResScr;
-        GetHurrt.Play();
+        hurtSound.Play();
     }
 }
