@@ -9,7 +9,7 @@ public class ScreenDarker : MonoBehaviour
     [SerializeField] private Image imag;
     [SerializeField] private Color Black;
     [SerializeField] private Color Invicible;
-    private float speedChaanger = 5f;
+    private float fadeSpeed = 5f;
     public bool mode;
     public bool IsReady;
     void Start()
@@ -21,7 +21,7 @@ public class ScreenDarker : MonoBehaviour
     {
         if (mode)
         {
-            imag.color = Color.Lerp(imag.color, Black, speedChaanger*Time.deltaTime);
+            imag.color = Color.Lerp(imag.color, Black, fadeSpeed*Time.deltaTime);
             // Color equality is approximate in Unity, so the lerp counts as reached once it is
             // close enough.
             if(imag.color == Black)
@@ -32,13 +32,13 @@ public class ScreenDarker : MonoBehaviour
         else
         {
             IsReady = false;
-            imag.color = Color.Lerp(imag.color, Invicible, speedChaanger * Time.deltaTime);
+            imag.color = Color.Lerp(imag.color, Invicible, fadeSpeed * Time.deltaTime);
         }
     }
 
-    public void ChangeMode(bool modeCh,float speedCHN = 5f)
+    public void ChangeMode(bool newMode,float newSpeed = 5f)
     {
-        mode = modeCh;
-        speedChaanger = speedCHN;
+        mode = newMode;
+        fadeSpeed = newSpeed;
     }
 }
