@@ -91,9 +91,9 @@ public class MonsterSlimeVizualizes : MonoBehaviour
         transform.SetParent(null);
         for (int i = parts.Count - 1; i >= 0; i--)
         {
-            Transform partt = parts[i];
+            Transform part = parts[i];
             parts.RemoveAt(i);
-            Destroy(partt.gameObject);
+            Destroy(part.gameObject);
         }
         rb.isKinematic = false;
         // Stops Update so the jitter never touches the emptied list again.
