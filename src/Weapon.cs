@@ -36,12 +36,10 @@ public class Weapon : MonoBehaviour
     private float nextFireTime;
     private bool reloading;
     private Camera cam;
-    private AudioSource audioSrc;
 
     void Start()
     {
         cam = Camera.main;
-        audioSrc = GetComponent<AudioSource>();
         currentAmmo = maxAmmo;
         comboZeroTime = ComboToZeroTimer;
 
